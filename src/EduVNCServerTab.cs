@@ -78,7 +78,7 @@ namespace EduVNC
             try
             {
                 RegistryKey key = Registry.LocalMachine;
-                key = key.OpenSubKey("SOFTWARE\\", true);
+                key = key.OpenSubKey("SOFTWARE", true);
                 key = key.CreateSubKey("EduVNC");
                 key = key.CreateSubKey(this.ServiceName);
                 key.SetValue("Port", this.PortNum.Value.ToString());
@@ -182,7 +182,7 @@ namespace EduVNC
             ServiceButton.Enabled = (EnabledCB.Checked && ((PasswordTB.Text != "") || !UsePassCB.Checked));
             this.ServiceSave.Enabled = (IsServiceCB.Checked && ServiceButton.Enabled);
         }
-        private void addLog(String Message, String value)
+        internal void addLog(String Message, String value)
         {
             if (UseLogCB.Checked)
             {
