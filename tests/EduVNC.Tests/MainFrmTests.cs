@@ -39,6 +39,7 @@ namespace EduVNC.Tests
         {
             using (MainFrm frm = Window.Open())
                 Assert.Equal(new[] { "Control" }, Window.Tabs(frm).Select(t => t.getServiceName()));
+            // Mono's registry gives key names back in lower case.
             using (MainFrm frm = Window.Open("lab1", "lab2"))
                 Assert.Equal(new[] { "lab1", "lab2" }, Window.Tabs(frm).Select(t => t.getServiceName()));
         }
