@@ -322,12 +322,12 @@ namespace EduVNC
             Byte[] mdRes;
             if (PasswordSalt.Length == 0)
             {
-                Byte[] saltBytes = new Byte[4];
+                Byte[] saltBytes = new Byte[16];
                 using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
                     rng.GetBytes(saltBytes);
-                PasswordSalt = (BitConverter.ToUInt32(saltBytes, 0) % 99999998 + 1).ToString();
+                PasswordSalt = Convert.ToBase64String(saltBytes);
             }
-            mdRes = hash.ComputeHash(System.Text.Encoding.ASCII.GetBytes(PasswordTB.Text.ToString() + PasswordSalt.ToString()));
+            mdRes = hash.ComputeHash(System.Text.Encoding.UTF8.GetBytes(PasswordTB.Text.ToString() + PasswordSalt.ToString()));
             foreach (Byte b in mdRes)
                 sb.Append(b.ToString("x2"));
             HashedPassword = sb.ToString();

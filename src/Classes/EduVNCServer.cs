@@ -190,7 +190,7 @@ namespace EduVNC.Classes
         private String hash(String password)
         {
             StringBuilder sb = new StringBuilder();
-            foreach (Byte b in new SHA1Managed().ComputeHash(Encoding.ASCII.GetBytes(password + passwordSalt)))
+            foreach (Byte b in new SHA1Managed().ComputeHash(Encoding.UTF8.GetBytes(password + passwordSalt)))
                 sb.Append(b.ToString("x2"));
             return sb.ToString();
         }

@@ -33,7 +33,7 @@ namespace EduVNC.Tests
                 Read(2);
                 Send(0, 2);
                 Read(6);
-                Byte[] pass = Encoding.ASCII.GetBytes(password);
+                Byte[] pass = Encoding.UTF8.GetBytes(password);
                 Send(0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, (Byte)pass.Length, (Byte)'u');
                 Send(pass);
             }
@@ -120,11 +120,14 @@ namespace EduVNC.Tests
         public void TheRightPasswordIsLetInAndAWrongOneRefusedAndLogged()
         {
             Int32 port;
-            using (MainFrm frm = Start("secret", false, out port))
+            using (MainFrm frm = Start("sécret", false, out port))
             {
-                using (Viewer viewer = new Viewer(port, "secret"))
+                using (Viewer viewer = new Viewer(port, "sécret"))
                     Assert.Null(viewer.Refusal);
                 using (Viewer viewer = new Viewer(port, "guess"))
+                    Assert.Equal("Wrong password", viewer.Refusal);
+                // Accented letters are told apart, not all hashed as '?'.
+                using (Viewer viewer = new Viewer(port, "sècret"))
                     Assert.Equal("Wrong password", viewer.Refusal);
                 Assert.Contains(new EventLog("EduVNC").Entries.Cast<EventLogEntry>(), e => e.Message.StartsWith("Wrong password:127.0.0.1:"));
             }
