@@ -78,9 +78,9 @@ namespace EduVNC
             try
             {
                 RegistryKey key = Registry.LocalMachine;
-                key = key.OpenSubKey("SOFTWARE", true);
-                key = key.CreateSubKey("EduVNC");
-                key = key.CreateSubKey(this.ServiceName);
+                using (RegistryKey software = key.OpenSubKey("SOFTWARE", true))
+                using (RegistryKey eduVNC = software.CreateSubKey("EduVNC"))
+                    key = eduVNC.CreateSubKey(this.ServiceName);
                 key.SetValue("Port", this.PortNum.Value.ToString());
                 key.SetValue("Enabled", EnabledCB.Checked.ToString());
                 key.SetValue("UsePassword", UsePassCB.Checked.ToString());
