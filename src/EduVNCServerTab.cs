@@ -94,7 +94,7 @@ namespace EduVNC
                     hashPassword();
                 key.SetValue("Password", this.HashedPassword);
                 key.SetValue("PasswordHashed", this.isHashed.ToString());
-                key.SetValue("PasswordSalt", this.PasswordSalt.ToString());
+                key.SetValue("PasswordSalt", this.PasswordSalt);
                 key.Close();
             }
             catch (Exception){
@@ -327,7 +327,7 @@ namespace EduVNC
                     rng.GetBytes(saltBytes);
                 PasswordSalt = Convert.ToBase64String(saltBytes);
             }
-            mdRes = hash.ComputeHash(System.Text.Encoding.UTF8.GetBytes(PasswordTB.Text.ToString() + PasswordSalt.ToString()));
+            mdRes = hash.ComputeHash(System.Text.Encoding.UTF8.GetBytes(PasswordTB.Text + PasswordSalt));
             foreach (Byte b in mdRes)
                 sb.Append(b.ToString("x2"));
             HashedPassword = sb.ToString();
